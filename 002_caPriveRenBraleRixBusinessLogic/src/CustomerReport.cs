@@ -3,7 +3,6 @@ using ca.PriveRen.BraleRix.Common.Helpers;
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using ca.PriveRen.BraleRix.BusinessLogic.Common;
 namespace ca.PriveRen.BraleRix.BusinessLogic
 {
     /// <summary>
@@ -828,7 +827,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                         csv.AddData("").AddData("").AddData("").AddData("");
                         if (!isClient)
                         {
-                            csv.AddData("").AddData("").AddData("").AddData("").AddData("").AddData("").AddData("");
+                            csv.AddData("").AddData("").AddData("").AddData("").AddData("").AddData("").AddData("").AddData("");
                         }
                     }
                     else
@@ -855,7 +854,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
 
                         if (!isClient) {
                             csv.AddData(r.Diseases[i].ObservedInCanopyInField)
-                            .AddData(r.Diseases[i].ObservedInCanopyInField)
+                            .AddData(r.Diseases[i].ObservedInCanopyOutside)
                             .AddData(r.Diseases[i].OverThreshold);
                         }
                     }

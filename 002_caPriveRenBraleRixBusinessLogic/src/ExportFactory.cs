@@ -226,7 +226,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             // factory through isClient instead.
             List<RecordDisplayItem> records = RecordFactory.GetRecordsForIdList(rids, false);
 
-            CSVReport report = SelteZoDataReportFactory.MakeReport(repName, records, isClient, columns);
+            SelteZoDataReport report = SelteZoDataReportFactory.MakeReport(repName, records, isClient, columns);
 
             return report.buildReport();
         }

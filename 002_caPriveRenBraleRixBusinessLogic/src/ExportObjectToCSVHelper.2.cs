@@ -35,13 +35,13 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             // This builds a new RecordDisplayItem only to read display names, so no record data is
             // needed to build the headers. The "{0}" placeholder is filled with the field name of
             // each column.
-            string formatter = "Pollinator Removal - " + item.GetDisplayName(r => r.HoneyPlacement) + " - " + "{0}";
-            if (colsToShow == null || colsToShow.Contains(item.HoneyPlacement.GetDisplayName(p => p.FirstDate)))
-                csv.AddHeader(string.Format(formatter, item.HoneyPlacement.GetDisplayName(r => r.FirstDate)));
-            if (colsToShow == null || colsToShow.Contains(item.HoneyPlacement.GetDisplayName(p => p.SecondDate)))
-                csv.AddHeader(string.Format(formatter, item.HoneyPlacement.GetDisplayName(r => r.SecondDate)));
-            if (colsToShow == null || colsToShow.Contains(item.HoneyPlacement.GetDisplayName(p => p.ThirdDate)))
-                csv.AddHeader(string.Format(formatter, item.HoneyPlacement.GetDisplayName(r => r.ThirdDate)));
+            string formatter = "Pollinator Removal - " + item.GetDisplayName(r => r.HoneyRemoval) + " - " + "{0}";
+            if (colsToShow == null || colsToShow.Contains(item.HoneyRemoval.GetDisplayName(p => p.FirstDate)))
+                csv.AddHeader(string.Format(formatter, item.HoneyRemoval.GetDisplayName(r => r.FirstDate)));
+            if (colsToShow == null || colsToShow.Contains(item.HoneyRemoval.GetDisplayName(p => p.SecondDate)))
+                csv.AddHeader(string.Format(formatter, item.HoneyRemoval.GetDisplayName(r => r.SecondDate)));
+            if (colsToShow == null || colsToShow.Contains(item.HoneyRemoval.GetDisplayName(p => p.ThirdDate)))
+                csv.AddHeader(string.Format(formatter, item.HoneyRemoval.GetDisplayName(r => r.ThirdDate)));
         }
 
         /// <summary>
@@ -51,12 +51,12 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
         public static void addHoneyRemovalData(CSVBuilder csv, List<RecordDisplayItem> records, RecordDisplayItem record,
             string[] colsToShow = null)
         {
-            if (colsToShow == null || colsToShow.Contains(record.HoneyPlacement.GetDisplayName(p => p.FirstDate)))
-                csv.AddData(record.HoneyPlacement.FirstDate);
-            if (colsToShow == null || colsToShow.Contains(record.HoneyPlacement.GetDisplayName(p => p.SecondDate)))
-                csv.AddData(record.HoneyPlacement.SecondDate);
-            if (colsToShow == null || colsToShow.Contains(record.HoneyPlacement.GetDisplayName(p => p.ThirdDate)))
-                csv.AddData(record.HoneyPlacement.ThirdDate);
+            if (colsToShow == null || colsToShow.Contains(record.HoneyRemoval.GetDisplayName(p => p.FirstDate)))
+                csv.AddData(record.HoneyRemoval.FirstDate);
+            if (colsToShow == null || colsToShow.Contains(record.HoneyRemoval.GetDisplayName(p => p.SecondDate)))
+                csv.AddData(record.HoneyRemoval.SecondDate);
+            if (colsToShow == null || colsToShow.Contains(record.HoneyRemoval.GetDisplayName(p => p.ThirdDate)))
+                csv.AddData(record.HoneyRemoval.ThirdDate);
         }
 
         #endregion

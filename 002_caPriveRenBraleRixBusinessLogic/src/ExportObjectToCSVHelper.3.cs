@@ -1,13 +1,9 @@
-using ca.PriveRen.DAL;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using ca.PriveRen.BraleRix.Common;
-using ca.PriveRen.BraleRix.Common.Enums;
 using ca.PriveRen.BraleRix.Common.Helpers;
 using System.Resources;
-using ca.PriveRen.BraleRix.Common.Configuration;
-using ca.PriveRen.BraleRix.Common.Resources;
 using System.ComponentModel.DataAnnotations;
 using System.Dynamic;
 

@@ -88,7 +88,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                     if (colsToShow == null || colsToShow.Contains ("Observed In Canopy In Field"))
                         csv.AddData (record.Diseases [i].ObservedInCanopyInField);
                     if (colsToShow == null || colsToShow.Contains ("Observed In Canopy Outside"))
-                        csv.AddData (record.Diseases [i].ObservedInCanopyInField);
+                        csv.AddData (record.Diseases [i].ObservedInCanopyOutside);
                     if (colsToShow == null || colsToShow.Contains (dm.GetDisplayName (d => d.OverThreshold)))
                         csv.AddData (record.Diseases [i].OverThreshold);
                 }

@@ -1,5 +1,4 @@
 using ca.PriveRen.BraleRix.Common;
-using ca.PriveRen.BraleRix.Common.Constants;
 using ca.PriveRen.BraleRix.Common.Helpers;
 using System;
 using System.Collections.Generic;
@@ -84,11 +83,11 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 if (i >= record.Tents.Count)
                 {
                     // A record with fewer tents than the widest record gets blank cells so later
-                    // columns stay aligned with the headers. With no filter it writes 14 blanks,
+                    // columns stay aligned with the headers. With no filter it writes 15 blanks,
                     // one per tent field listed below. With a filter it writes one blank per entry
                     // in colsToShow, which matches the data branch only when every entry names a
                     // tent field shown here.
-                    blankColumns(csv, colsToShow == null ? 14 : colsToShow.Count());
+                    blankColumns(csv, colsToShow == null ? 15 : colsToShow.Count());
                 }
                 else
                 {

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using System.Linq;
 using ca.PriveRen.BraleRix.Common;
-using ca.PriveRen.BraleRix.Common.Enum;
 using ca.PriveRen.BraleRix.Common.Helpers;
-using ca.PriveRen.BraleRix.Common.Interfaces;
 
 namespace ca.PriveRen.BraleRix.BusinessLogic
 {

@@ -135,7 +135,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                     // a maximum of 3 and a record holding 1, the row gets one value and two empty
                     // cells.
                     if (i >= record.Fertilizers.Count())
-                        csv.AddData();
+                        csv.AddData("");
                     else
                         csv.AddData(record.Fertilizers[i].NPKSB);
                 }
@@ -159,6 +159,9 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 csv.AddData(record.EstablishedHectares);
                 csv.AddData(record.SeedingDate);
                 csv.AddData(record.SeedingDepth);
+                // seeding rate of each parent: seed delivered less returned, per planted hectare
+                csv.AddData(record.PlantedHectares > 0 ? (record.SeedDeliveredFemale - record.SeedReturnedFemale) / record.PlantedHectares : null, FORMAT_3DECIMAL);
+                csv.AddData(record.PlantedHectares > 0 ? (record.SeedDeliveredMale - record.SeedReturnedMale) / record.PlantedHectares : null, FORMAT_3DECIMAL);
                 csv.AddData(record.TargetStand);
 
                 // output emergence, water
@@ -196,7 +199,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                     // This keeps every row's isolation group the same width as the "Isolation
                     // Distance n" headers.
                     if (i >= record.Isolations.Count())
-                        csv.AddData();
+                        csv.AddData("");
                     else
                         csv.AddData(record.Isolations[i].Distance ?? 0);
                 }

@@ -1,6 +1,5 @@
 using ca.PriveRen.BraleRix.BusinessLogic;
 using ca.PriveRen.BraleRix.Common;
-using ca.PriveRen.BraleRix.Common.Enumeration;
 using ca.PriveRen.BraleRix.Common.Helpers;
 using System.Collections.Generic;
 

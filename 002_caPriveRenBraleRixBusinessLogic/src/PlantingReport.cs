@@ -4,8 +4,6 @@ using System.Configuration;
 using System.Linq;
 using ca.PriveRen.BraleRix.Common;
 using ca.PriveRen.BraleRix.Common.Helpers;
-using ca.PriveRen.BraleRix.DataAccess.Entities;
-using ca.PriveRen.BraleRix.DataAccess.Interfaces;
 
 namespace ca.PriveRen.BraleRix.BusinessLogic
 {

@@ -280,8 +280,8 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                         rec.SeedBedCondition.type = model.SeedbedConditions.Type;
                         rec.SeedBedCondition.comments = model.SeedbedConditions.Comments;
                         if (rec.SplitPlantDate == null) { rec.SplitPlantDate = new DataAccess.SplitPlantDate(); }
-                        rec.SplitPlantDate.f = model.MalePlantDate;
-                        rec.SplitPlantDate.m = model.FemalePlantDate;
+                        rec.SplitPlantDate.f = model.FemalePlantDate;
+                        rec.SplitPlantDate.m = model.MalePlantDate;
                         if (rec.MoistureCondition == null) { rec.MoistureCondition = new DataAccess.MoistureCondition(); }
                         rec.MoistureCondition.type = model.MoistureConditions.Type;
                         rec.MoistureCondition.comments = model.MoistureConditions.Comments;
@@ -315,6 +315,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                         rec.PollinatorRemoval.Honey.firstDate = model.HoneyRemoval.FirstDate;
                         rec.PollinatorRemoval.Honey.secondDate = model.HoneyRemoval.SecondDate;
                         rec.PollinatorRemoval.Honey.thirdDate = model.HoneyRemoval.ThirdDate;
+                        rec.PollinatorRemoval.Honey.total = model.HoneyRemoval.Total;
                         if (rec.Bin == null) { rec.Bin = new DataAccess.Bin(); }
                         rec.Bin.labelled = model.Bin.Labelled;
                         rec.Bin.latitude = model.Bin.Latitude;

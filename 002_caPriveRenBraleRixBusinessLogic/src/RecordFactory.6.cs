@@ -8,7 +8,6 @@ using System.Data.Entity.Infrastructure;
 using System.Web;
 using ca.PriveRen.BraleRix.Common;
 using ca.PriveRen.BraleRix.DataAccess;
-using ca.PriveRen.BraleRix.Common.Enums;
 
 namespace ca.PriveRen.BraleRix.BusinessLogic
 {
@@ -289,6 +288,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 }
 
                 disease.Value.counts = model.Counts;
+                disease.Value.dateChecked = model.DateChecked;
                 disease.Value.frequency = model.Frequency;
                 disease.Value.lowDrainage = model.LowDrainage;
                 disease.Value.machineryArea = model.MachineryArea;

@@ -60,7 +60,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
 
     public static string PostRecordsForDeviceId(string deviceId, string data)
     {
-      var serviceData = JsonConverter.DeSerialize<ServicePostData>(data);
+      var serviceData = JsonConverter.DeSerialize(data);
       var returnStatus = 0;      
       var scoutName = ScoutFactory.GetScoutName(deviceId, null);
       StringBuilder nullTents = new StringBuilder();
