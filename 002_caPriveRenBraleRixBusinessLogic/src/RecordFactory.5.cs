@@ -583,7 +583,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 // Products are loaded with each pesticide. Each model is built inside the using
                 // block, because GetPesticideModel also reads p.Report, which needs the context to
                 // still be open.
-                var pesticides = factory.DB.Pesticides.Include("Products").Where(p => p.Report_Id == recordId);
+                var pesticides = factory.DB.Pesticides.Include("Products").Where(p => p.Report_Id == recordId).ToList();
                 foreach (var p in pesticides)
                 {
                     // Each pesticide gets its own list of product models. An unknown recordId
