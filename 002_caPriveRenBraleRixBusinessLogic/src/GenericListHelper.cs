@@ -267,7 +267,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             int returnVal = 0;
             // Each record is deleted one at a time, and only the last delete's result is returned;
             // zero records give 0.
-            foreach (X record in GetRecords(recordId)) {
+            foreach (Z record in GetDBRecords(recordId, DB)) {
                 returnVal = Delete(record.Id, DB);
             }
 

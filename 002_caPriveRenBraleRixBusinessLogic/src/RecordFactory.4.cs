@@ -286,7 +286,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
 
                     bool removedRog = false;
 
-                    foreach (Report r in reportQ)
+                    foreach (Report r in reportQ.ToList())
                     {
 
                         // Child rows go before the report itself, so no dependent row is left
