@@ -313,6 +313,14 @@ namespace ca.PriveRen.BraleRix.Tests
             Assert.Empty(helper.GetRecords(rec.Id));
             Assert.Single(helper.GetRecords(other.Id));
             Assert.Equal(Guid.Empty, helper.GetRecord(rec.Id).Id);
+
+            // New tents saved without an id each get their own row.
+            var first = NewLot();
+            var second = NewLot();
+            Assert.Equal(1, helper.Save(new TentListItem { SeedLotId = first.seedLotId, HistoryDate = DateTime.UtcNow, Variety = "N1" }));
+            Assert.Equal(1, helper.Save(new TentListItem { SeedLotId = second.seedLotId, HistoryDate = DateTime.UtcNow, Variety = "N2" }));
+            Assert.Equal("N1", helper.GetRecords(first.Id).Single().Variety);
+            Assert.Equal("N2", helper.GetRecords(second.Id).Single().Variety);
         }
 
         [Fact]

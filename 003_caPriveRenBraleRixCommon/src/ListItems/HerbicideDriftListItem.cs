@@ -40,10 +40,10 @@ namespace ca.PriveRen.BraleRix.Common
         [Display(Name = "Mortality Affected Areas")]
         public double? MoralityAffectedAreas { get; set; }
 
-        // Copies the model onto dbItem, or onto a new entity carrying the model's Id when dbItem is null.
+        // Copies the model onto dbItem, or onto a new entity when dbItem is null: it carries the model's Id, or a new one when that is empty.
         public DataAccess.HerbicideDrift createDBObject(HerbicideDriftListItem model, DataAccess.HerbicideDrift dbItem = null)
         {
-            if (dbItem == null) dbItem = new DataAccess.HerbicideDrift { Id = model.Id };
+            if (dbItem == null) dbItem = new DataAccess.HerbicideDrift { Id = model.Id == Guid.Empty ? Guid.NewGuid() : model.Id };
             dbItem.SeedLotId = model.SeedLotId;
             dbItem.HistoryDate = model.HistoryDate;
             dbItem.ApplicationDate = model.ApplicationDate;

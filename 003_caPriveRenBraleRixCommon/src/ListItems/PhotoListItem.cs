@@ -39,10 +39,10 @@ namespace ca.PriveRen.BraleRix.Common
         public string FilePath { get; set; }
         public bool ClientVisible { get; set; }
 
-        // Copies the model onto dbItem, or onto a new entity carrying the model's Id when dbItem is null.
+        // Copies the model onto dbItem, or onto a new entity when dbItem is null: it carries the model's Id, or a new one when that is empty.
         public DataAccess.Photo createDBObject(PhotoListItem model, DataAccess.Photo dbItem = null)
         {
-            if (dbItem == null) dbItem = new DataAccess.Photo { Id = model.Id };
+            if (dbItem == null) dbItem = new DataAccess.Photo { Id = model.Id == Guid.Empty ? Guid.NewGuid() : model.Id };
             dbItem.SeedLotId = model.SeedLotId;
             dbItem.HistoryDate = model.HistoryDate;
             dbItem.MaleLineCode = model.MaleLineCode;

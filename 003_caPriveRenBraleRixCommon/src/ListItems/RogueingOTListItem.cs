@@ -46,10 +46,10 @@ namespace ca.PriveRen.BraleRix.Common
         [Display(Name = "Other OT")]
         public int OtherOT { get; set; }
 
-        // Copies the model onto dbItem, or onto a new entity carrying the model's Id when dbItem is null.
+        // Copies the model onto dbItem, or onto a new entity when dbItem is null: it carries the model's Id, or a new one when that is empty.
         public DataAccess.RogueingOT createDBObject(RogueingOTListItem model, DataAccess.RogueingOT dbItem = null)
         {
-            if (dbItem == null) dbItem = new DataAccess.RogueingOT { Id = model.Id };
+            if (dbItem == null) dbItem = new DataAccess.RogueingOT { Id = model.Id == Guid.Empty ? Guid.NewGuid() : model.Id };
             dbItem.SeedLotId = model.SeedLotId;
             dbItem.HistoryDate = model.HistoryDate;
             dbItem.RogueingOTType = model.ParentType;

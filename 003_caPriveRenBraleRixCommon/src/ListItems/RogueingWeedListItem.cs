@@ -47,10 +47,10 @@ namespace ca.PriveRen.BraleRix.Common
         public double IsolationDistance { get; set; }
         public string IsolationFieldCropType { get; set; }
 
-        // Copies the model onto dbItem, or onto a new entity carrying the model's Id when dbItem is null.
+        // Copies the model onto dbItem, or onto a new entity when dbItem is null: it carries the model's Id, or a new one when that is empty.
         public DataAccess.RogueingWeed createDBObject(RogueingWeedListItem model, DataAccess.RogueingWeed dbItem = null)
         {
-            if (dbItem == null) dbItem = new DataAccess.RogueingWeed { Id = model.Id };
+            if (dbItem == null) dbItem = new DataAccess.RogueingWeed { Id = model.Id == Guid.Empty ? Guid.NewGuid() : model.Id };
             dbItem.SeedLotId = model.SeedLotId;
             dbItem.HistoryDate = model.HistoryDate;
             dbItem.Location = model.Location;

@@ -67,10 +67,10 @@ namespace ca.PriveRen.BraleRix.Common
         [Display(Name = "Comments")]
         public string Comments { get; set; }
 
-        // Copies the model onto dbItem, or onto a new entity carrying the model's Id when dbItem is null.
+        // Copies the model onto dbItem, or onto a new entity when dbItem is null: it carries the model's Id, or a new one when that is empty.
         public DataAccess.Tent createDBObject(TentListItem model, DataAccess.Tent dbItem = null)
         {
-            if (dbItem == null) dbItem = new DataAccess.Tent { Id = model.Id };
+            if (dbItem == null) dbItem = new DataAccess.Tent { Id = model.Id == Guid.Empty ? Guid.NewGuid() : model.Id };
             dbItem.SeedLotId = model.SeedLotId;
             dbItem.HistoryDate = model.HistoryDate;
             dbItem.Variety = model.Variety;
