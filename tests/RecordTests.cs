@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Security.Principal;
+using System.Transactions;
 using ca.PriveRen.BraleRix.BusinessLogic;
 using ca.PriveRen.BraleRix.Common;
 using ca.PriveRen.BraleRix.DataAccess;
@@ -126,6 +127,25 @@ namespace ca.PriveRen.BraleRix.Tests
 
             Assert.True(RecordFactory.UserOwnsReport(a.Id, mine));
             Assert.False(RecordFactory.UserOwnsReport(a.Id, other));
+        }
+
+        // A read-only factory's writes stay out of the caller's transaction; a writing factory's roll back with it.
+        [Fact]
+        public void OnlyAWritingFactoryEnlistsInTheCallersTransaction()
+        {
+            string readOnlyName = TestData.Unique("cat"), writingName = TestData.Unique("cat");
+            using (new TransactionScope())
+            {
+                var readOnly = new RecordFactory();
+                readOnly.DB_Debug.Categories.Add(new Category { name = readOnlyName });
+                readOnly.SaveChangesNonTransacted();
+                var writing = new RecordFactory(false);
+                writing.DB_Debug.Categories.Add(new Category { name = writingName });
+                writing.SaveChangesNonTransacted();
+            }
+            var names = RecordFactory.GetCategoryList().Select(c => c.Name).ToList();
+            Assert.Contains(readOnlyName, names);
+            Assert.DoesNotContain(writingName, names);
         }
 
         [Fact]

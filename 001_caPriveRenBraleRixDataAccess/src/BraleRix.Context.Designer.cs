@@ -11,6 +11,11 @@ namespace ca.PriveRen.BraleRix.DataAccess {
         {
         }
 
+        public BraleRixEntities(string nameOrConnectionString)
+            : base(nameOrConnectionString)
+        {
+        }
+
         protected override void OnModelCreating(DbModelBuilder modelBuilder)
         {
             throw new UnintentionalCodeFirstException();

@@ -69,14 +69,11 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 {
                     EntityConnectionStringBuilder entityCsb = new EntityConnectionStringBuilder(ConfigurationManager.ConnectionStrings[conKey].ToString());
                     SqlConnectionStringBuilder sqlBuilder = new SqlConnectionStringBuilder(entityCsb.ProviderConnectionString);
-                    // This builder only changes a local string; the context below is created
-                    // without it, so the Enlist setting does not reach the connection.
+                    // A read-only factory's connection does not enlist in the caller's transaction.
                     sqlBuilder.Enlist = !_readOnly;
                     entityCsb.ProviderConnectionString = sqlBuilder.ConnectionString;
 
-                    // The connection comes from the context's own default configuration, not from
-                    // entityCsb.
-                    _db = new BraleRixEntities();
+                    _db = new BraleRixEntities(entityCsb.ConnectionString);
                 }
                 else
                     throw new ApplicationException(string.Format("Entity connection string named {0} not defined in web.config (null)", conKey));

@@ -6,6 +6,7 @@ using System.Data.Entity.Core.Common;
 using System.Data.Entity.Core.Common.CommandTrees;
 using System.Data.Entity.Core.Metadata.Edm;
 using System.Data.Entity.Infrastructure;
+using System.Data.Entity.Infrastructure.Interception;
 using System.Data.Entity.SqlServer;
 using Npgsql;
 using NpgsqlTypes;
@@ -15,6 +16,12 @@ namespace SqlServerOnPostgres
     public sealed class PostgresProviderServices : DbProviderServices, IProviderInvariantName
     {
         public static readonly PostgresProviderServices Instance = new PostgresProviderServices();
+
+        // EF sets the store connection's string through its interception dispatcher, so the connection strings' stand-in part goes in with the provider.
+        private PostgresProviderServices()
+        {
+            DbInterception.Add(new SqlServerConnectionStrings());
+        }
 
         public string Name
         {
