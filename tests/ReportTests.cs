@@ -216,6 +216,44 @@ namespace ca.PriveRen.BraleRix.Tests
         }
 
         [Fact]
+        public void CsvRowsKeepOnlyTheirOwnCells()
+        {
+            var csv = new CSVBuilder().AddHeader("A").AddHeader("B");
+            csv.AddData("1").AddData("2").NewData().AddData("3").NewData().AddData("4").AddData("5").AddData("6").NewData();
+            Assert.Equal(new[] { "A,B", "1,2", "3,", "4,5,6" }, Lines(csv.ToString()));
+        }
+
+        // The helpers' own filter names fields of several groups: a short group is padded by the columns it shows, and Scout stands on its own name.
+        [Fact]
+        public void HelperColumnFiltersPadEachGroupByItsOwnShownColumns()
+        {
+            var records = new List<RecordDisplayItem> { Rec("A", 2), Rec("B", 1) };
+            string[] cols = { "Scout", "Method", "Type", "Frequency", "Date Observed", "Variety", "Production Type", "Application Date", "Name" };
+            var csv = new CSVBuilder();
+            foreach (var r in new RecordDisplayItem[] { null }.Concat(records))
+            {
+                bool headers = r == null;
+                if (headers) ExportObjectToCSVHelper.addFieldWalkHeaders(csv, records, cols); else ExportObjectToCSVHelper.addFieldWalkData(csv, records, r, cols);
+                if (headers) ExportObjectToCSVHelper.addFertilizerHeaders(csv, records, cols); else ExportObjectToCSVHelper.addFertilizerData(csv, records, r, cols);
+                if (headers) ExportObjectToCSVHelper.addRogueingOTHeaders(csv, records, "Male", cols); else ExportObjectToCSVHelper.addRogueingOTData(csv, records, r, "Male", cols);
+                if (headers) ExportObjectToCSVHelper.addRogueingVolunteerCanolaHeaders(csv, records, "In Field", cols); else ExportObjectToCSVHelper.addRogueingVolunteerCanolaData(csv, records, r, "In Field", cols);
+                if (headers) ExportObjectToCSVHelper.addRogueingWeedHeaders(csv, records, "In Field", cols); else ExportObjectToCSVHelper.addRogueingWeedData(csv, records, r, "In Field", cols);
+                if (headers) ExportObjectToCSVHelper.addPesticideHeaders(csv, records, cols); else ExportObjectToCSVHelper.addPesticideData(csv, records, r, cols);
+                if (headers) ExportObjectToCSVHelper.addInsectHeaders(csv, records, cols); else ExportObjectToCSVHelper.addInsectData(csv, records, r, cols);
+                if (headers) ExportObjectToCSVHelper.addDiseaseHeaders(csv, records, cols); else ExportObjectToCSVHelper.addDiseaseData(csv, records, r, cols);
+                if (headers) ExportObjectToCSVHelper.addIsolationHeaders(csv, records, cols); else ExportObjectToCSVHelper.addIsolationData(csv, records, r, cols);
+                if (headers) ExportObjectToCSVHelper.addTentHeaders(csv, records, cols); else ExportObjectToCSVHelper.addTentData(csv, records, r, cols);
+                if (headers) ExportObjectToCSVHelper.addHerbicideDriftHeaders(csv, records, cols); else ExportObjectToCSVHelper.addHerbicideDriftData(csv, records, r, cols);
+                if (headers) csv.AddHeader("End"); else csv.AddData("End" + r.SeedLot).NewData();
+            }
+
+            var t = Table(csv.ToString());
+            Assert.DoesNotContain("Track Log 1 - Date", t[0]);
+            Row(t, 1, "Track Log 2 - Scout", "ScoutA1", "End", "EndSeedLotA");
+            Row(t, 2, "Track Log 1 - Scout", "ScoutB0", "Track Log 2 - Scout", "", "Tent 2 - Variety", "", "End", "EndSeedLotB");
+        }
+
+        [Fact]
         public void PollinatorReportPadsIsolationDistancesAndWritesBeeColumns()
         {
             var t = Build("Pollinator Report");

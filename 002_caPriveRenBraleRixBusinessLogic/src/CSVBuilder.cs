@@ -132,10 +132,8 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             string csv = "";
             int i = 0;
 
-            // Both arrays are sized by the header count, so every row must add no more cells than
-            // there are headers or the indexed write below runs past the end.
             String[] header = new string[_Header.Count];
-            String[] data = new string[_Header.Count];
+            String[] data;
 
             foreach (String h in _Header.ToArray(typeof(String)))
             {
@@ -143,11 +141,12 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             }
             csv = String.Join(",", header);
 
-            // The data array is reused across rows without being cleared, so a row shorter than
-            // the header keeps the previous row's values in its trailing cells.
+            // Each row gets its own array, at least as wide as the header, so a short row ends in
+            // empty cells and a long row keeps all of its own.
             foreach (ArrayList lineData in _DataList)
             {
                 i = 0;
+                data = new string[Math.Max(_Header.Count, lineData.Count)];
                 foreach (String line in lineData.ToArray(typeof(String)))
                 {
                     data[i++] = BraleRixHelpers.ToCSVString(line);

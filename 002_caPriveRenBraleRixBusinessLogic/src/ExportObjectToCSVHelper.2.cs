@@ -142,7 +142,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             {
                 if (colsToShow == null || colsToShow.Contains(model.GetDisplayName(tl => tl.Date)))
                     csv.AddHeader(string.Format(formatter, c + 1, model.GetDisplayName(tl => tl.Date)));
-                if (colsToShow == null || colsToShow.Contains(model.GetDisplayName(tl => tl.Date)))
+                if (colsToShow == null || colsToShow.Contains(model.GetDisplayName(tl => tl.Scout)))
                     csv.AddHeader(string.Format(formatter, c + 1, model.GetDisplayName(tl => tl.Scout)));
             }
         }
@@ -153,20 +153,24 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             // The loop runs to the largest track-log count across all records, not this record's
             // count, so every row has as many field-walk cells as the header row. As in the header
             // loop, Max throws when records is empty.
+            TrackLogModel model = new TrackLogModel();
             for (int c = 0; c < records.Max(r => r.TrackLogs.Count()); c++)
             {
                 // This record has fewer logs than the widest record, so its remaining slots are
                 // padded with blank cells to keep later columns aligned.
                 if (c >= record.TrackLogs.Count)
                 {
-                    blankColumns(csv, (colsToShow == null ? 2 : colsToShow.Count()));
+                    blankColumns(csv, shownColumns(colsToShow, model.GetDisplayName(tl => tl.Date), model.GetDisplayName(tl => tl.Scout)));
                 }
                 else
                 {
 
-                    // Date is written before Scout to match the header order.
-                    csv.AddData(record.TrackLogs[c].Date);
-                    csv.AddData(record.TrackLogs[c].Scout);
+                    // Date is written before Scout to match the header order, each only where
+                    // its header is shown.
+                    if (colsToShow == null || colsToShow.Contains(model.GetDisplayName(tl => tl.Date)))
+                        csv.AddData(record.TrackLogs[c].Date);
+                    if (colsToShow == null || colsToShow.Contains(model.GetDisplayName(tl => tl.Scout)))
+                        csv.AddData(record.TrackLogs[c].Scout);
                 }
             }
         }

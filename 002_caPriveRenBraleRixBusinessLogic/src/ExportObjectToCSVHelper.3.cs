@@ -155,11 +155,12 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             for (int i = 0; i < maxFertilizerCount; i++)
             {
                 // A record with fewer fertilizer entries than the longest list gets blanks for
-                // each missing slot instead of indexing past its list. The blank count is 3 when
-                // no filter is given, otherwise the length of colsToShow.
+                // each missing slot instead of indexing past its list, one per fertilizer column
+                // shown.
                 if (i >= record.Fertilizers.Count())
                 {
-                    blankColumns(csv, colsToShow == null ? 3 : colsToShow.Count());
+                    blankColumns(csv, shownColumns(colsToShow, BraleRixHelpers.GetDisplayName<FertilizerModel, String>(fertilizer, f => f.ApplicationDate),
+                        BraleRixHelpers.GetDisplayName<FertilizerModel, String>(fertilizer, f => f.Method), BraleRixHelpers.GetDisplayName<FertilizerModel, String>(fertilizer, f => f.NPKSB)));
                 } else
                 {
                     if (colsToShow == null || colsToShow.Contains(BraleRixHelpers.GetDisplayName<FertilizerModel, String>(fertilizer, f => f.ApplicationDate)))

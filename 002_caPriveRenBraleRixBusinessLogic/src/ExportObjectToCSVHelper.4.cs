@@ -181,9 +181,10 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 // slot, so that later columns stay under their own headers.
                 if (i >= recRows.Count())
                 {
-                    // Seven is the number of columns written per visit when nothing is filtered.
-                    // With a filter, the padding equals the number of entries in colsToShow.
-                    blankColumns(csv, colsToShow == null ? 7 : colsToShow.Count());
+                    // One blank per visit column shown, seven when nothing is filtered.
+                    RogueingOTListItem m = new RogueingOTListItem();
+                    blankColumns(csv, shownColumns(colsToShow, "Date Observed", BraleRixHelpers.GetDisplayName(m, r => r.RowsObserved), BraleRixHelpers.GetDisplayName(m, r => r.Distance),
+                        "Fertile OT", "Partially Fertile OT", "Sterile OT", "Other OT"));
                 }
                 else
                 {
@@ -290,8 +291,8 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 // fields keep their positions.
                 if (i >= recRows.Count())
                 {
-                    // Seven matches the seven fields written per sighting when no filter is given.
-                    blankColumns(csv, colsToShow == null ? 7 : colsToShow.Count());
+                    // One blank per sighting column shown, seven when no filter is given.
+                    blankColumns(csv, shownColumns(colsToShow, "Date Observed", "Volunteer Count", "Frequency", "Seed Crop Stage", "Volunteer Canola Stage", "HT Volunteer Canola", "Removal Complete Date"));
                 }
                 else
                 {

@@ -52,10 +52,8 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             {
                 if (i >= rogueingWeeds.Count)
                 {
-                    // Blank padding assumes every colsToShow entry is one of the six rogueing weed
-                    // columns. Extra names in colsToShow would widen the blank run past the
-                    // headers and shift later columns for this row.
-                    blankColumns(csv, colsToShow == null ? 6 : colsToShow.Count());
+                    // One blank per rogueing weed column shown, six when nothing is filtered.
+                    blankColumns(csv, shownColumns(colsToShow, "Date Observed", "Weed Observed", "Frequency", "Weed Stage", "Crop Stage", "Removal Complete Date"));
                 } else
                 {
                     // The order of these checks has to match the header order in
@@ -121,7 +119,8 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 }
             }
             //Fill in the rest of the columns with blanks, if any
-            fillBlanks(csv, totalColumnsOutput, records.Select(r => r.Pesticides.Sum(p => p.Products.Count())).Max(), colsToShow == null ? 6 : colsToShow.Count());
+            fillBlanks(csv, totalColumnsOutput, records.Select(r => r.Pesticides.Sum(p => p.Products.Count())).Max(), shownColumns(colsToShow, protoPest.GetDisplayName(p => p.Date),
+                protoProd.GetDisplayName(p => p.Name), protoProd.GetDisplayName(p => p.ApplicationRate), protoPest.GetDisplayName(p => p.WaterRate), protoProd.GetDisplayName(p => p.Type), protoPest.GetDisplayName(p => p.Delivery)));
         }
 
         /// <summary>
@@ -153,10 +152,9 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 //If the record for this row does not have an insect to use, then pad the row with empty strings
                 if (i >= record.Insects.Count())
                 {
-                    // When colsToShow is given, its full count sets the padding width, so it
-                    // should hold only the three insect column names. Otherwise short rows drift
-                    // out of line with the headers.
-                    blankColumns(csv, colsToShow == null ? 3 : colsToShow.Count());
+                    // One blank per insect column shown, so short rows stay in line with the
+                    // headers.
+                    blankColumns(csv, shownColumns(colsToShow, protoInsect.GetDisplayName(p => p.Type), protoInsect.GetDisplayName(p => p.Unit), protoInsect.GetDisplayName(p => p.Value)));
                 } else
                 {
                     // The order here has to match the header order in addInsectHeaders.

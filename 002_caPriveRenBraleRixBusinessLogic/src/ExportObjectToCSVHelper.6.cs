@@ -58,11 +58,12 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             for (int i = 0; i < records.Max (r => r.Diseases.Count ()); ++i)
             {
                 // A record with fewer diseases than the longest one gets blank cells for each
-                // missing entry, so later columns stay under their headers. The blank count is 12
-                // when every column is shown, or the length of colsToShow otherwise. It has to
-                // match the number of disease cells written for one entry below.
+                // missing entry, so later columns stay under their headers: one per disease
+                // column shown, as many as the cells written for one entry below.
                 if (i >= record.Diseases.Count ())
-                    blankColumns (csv, colsToShow == null ? 12 : colsToShow.Count ());
+                    blankColumns (csv, shownColumns (colsToShow, dm.GetDisplayName (d => d.Type), dm.GetDisplayName (d => d.Frequency), dm.GetDisplayName (d => d.Counts),
+                        dm.GetDisplayName (d => d.PercentSclerotiniaAffected), dm.GetDisplayName (d => d.DateChecked), "Low Drainage", "Machinery Area", "Male Bays Walked",
+                        "Clubroot Observed", "Observed In Canopy In Field", "Observed In Canopy Outside", dm.GetDisplayName (d => d.OverThreshold)));
                 else
                 {
                     // The checks below must keep the same order and filters as addDiseaseHeaders,
@@ -125,11 +126,11 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             for (int i = 0; i < records.Max (r => r.Isolations.Count ()); ++i)
             {
                 // A record with fewer isolations than the longest one gets blank cells for each
-                // missing entry, so later columns line up. The blank count is 5 when every column
-                // is shown, or the length of colsToShow otherwise. It has to match the number of
-                // isolation cells written for one entry below.
+                // missing entry, so later columns line up: one per isolation column shown, as
+                // many as the cells written for one entry below.
                 if (i >= record.Isolations.Count ())
-                    blankColumns (csv, colsToShow == null ? 5 : colsToShow.Count ());
+                    blankColumns (csv, shownColumns (colsToShow, im.GetDisplayName (p => p.ProductionType), im.GetDisplayName (p => p.CropType), im.GetDisplayName (p => p.FieldSize),
+                        im.GetDisplayName (p => p.Distance), im.GetDisplayName (p => p.Trait)));
                 else
                 {
                     // The checks below must keep the same order and filters as

@@ -83,11 +83,14 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 if (i >= record.Tents.Count)
                 {
                     // A record with fewer tents than the widest record gets blank cells so later
-                    // columns stay aligned with the headers. With no filter it writes 15 blanks,
-                    // one per tent field listed below. With a filter it writes one blank per entry
-                    // in colsToShow, which matches the data branch only when every entry names a
-                    // tent field shown here.
-                    blankColumns(csv, colsToShow == null ? 15 : colsToShow.Count());
+                    // columns stay aligned with the headers: one per tent field below that is
+                    // shown, 15 with no filter.
+                    blankColumns(csv, shownColumns(colsToShow, BraleRixHelpers.GetDisplayName(t, p => p.Variety), BraleRixHelpers.GetDisplayName(t, p => p.Coordinates),
+                        BraleRixHelpers.GetDisplayName(t, p => p.LotNumber), BraleRixHelpers.GetDisplayName(t, p => p.FemaleLineCode), BraleRixHelpers.GetDisplayName(t, p => p.MaleLineCode),
+                        BraleRixHelpers.GetDisplayName(t, p => p.FemaleLotNumber), BraleRixHelpers.GetDisplayName(t, p => p.MaleLotNumber), BraleRixHelpers.GetDisplayName(t, p => p.CropStageFemale),
+                        BraleRixHelpers.GetDisplayName(t, p => p.CropStageMale), BraleRixHelpers.GetDisplayName(t, p => p.GrossHarvestWeight), BraleRixHelpers.GetDisplayName(t, p => p.TentErectionDate),
+                        BraleRixHelpers.GetDisplayName(t, p => p.TentRemovalDate), BraleRixHelpers.GetDisplayName(t, p => p.SwathingDate), BraleRixHelpers.GetDisplayName(t, p => p.HarvestDate),
+                        BraleRixHelpers.GetDisplayName(t, p => p.Comments)));
                 }
                 else
                 {

@@ -20,7 +20,8 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             {
                 // The blank count must match the columns the else branch would write, so the row
                 // keeps the same width as rows that have drift data.
-                blankColumns(csv, colsToShow == null ? 6 : colsToShow.Count());
+                blankColumns(csv, shownColumns(colsToShow, hd.GetDisplayName(p => p.ApplicationDate), hd.GetDisplayName(p => p.HerbicideName), hd.GetDisplayName(p => p.MaleAffected),
+                    hd.GetDisplayName(p => p.FemaleAffected), hd.GetDisplayName(p => p.TotalBaysAffected), hd.GetDisplayName(p => p.MoralityAffectedAreas)));
             }
             else
             {
@@ -48,6 +49,15 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             {
                 blankColumns(csv, colCount);
             }
+        }
+
+        /// <summary>
+        /// How many of a group's columns colsToShow shows, all of them when it is null, so a blank
+        /// group is as wide as a written one whatever other names colsToShow holds.
+        /// </summary>
+        private static int shownColumns(string[] colsToShow, params string[] columns)
+        {
+            return colsToShow == null ? columns.Length : columns.Count(colsToShow.Contains);
         }
 
         private static void blankColumns(CSVBuilder csv, int numOfBlanks)
