@@ -253,6 +253,18 @@ namespace ca.PriveRen.BraleRix.Tests
             Assert.Equal(40, edit.Record.ContractedHectares);
             Assert.Equal(new[] { s1, s2 }, edit.Record.ScoutNames.Select(s => s.Id).OrderBy(s => s));
             Assert.Equal(new[] { later, r.Id }, edit.RecordList.Select(l => l.RecordId));
+
+            // A report with no category or client reads with empty names.
+            using (var db = new BraleRixEntities())
+            {
+                var bare = db.Reports.Find(later);
+                bare.category_Id = null;
+                bare.client_Id = null;
+                db.SaveChanges();
+            }
+            var bareRecord = RecordFactory.GetRecord(later).Record;
+            var bareEdit = RecordFactory.GetRecordEdit(later).Record;
+            Assert.Equal(new[] { "", "", "", "" }, new[] { bareRecord.CategoryName, bareRecord.ClientName, bareEdit.CategoryName, bareEdit.ClientName });
         }
 
         [Fact]

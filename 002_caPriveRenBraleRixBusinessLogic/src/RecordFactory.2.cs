@@ -41,9 +41,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
 				// ones are dropped in memory.
 				foreach (var dbRec in dbRecs)
 				{
-					// Category.name and Client.UserName are read without a null check, even though
-					// category_Id and client_Id are nullable and fall back to 0. The mapping
-					// therefore relies on each report having both a category and a client. Where a
+					// A report with no category or client gets id 0 and an empty name. Where a
 					// section is missing, text fields become "" and numeric fields become 0. The
 					// display cannot tell a missing value from a real zero. For example, a report
 					// with no Hectar row shows 0 contracted, 0 planted and 0 established hectares.
@@ -54,9 +52,9 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
 						ParentSeedLotId = dbRec.parentSeedLotId,
 						SeedLot = dbRec.seedLot,
 						CategoryId = dbRec.category_Id ?? 0,
-						CategoryName = dbRec.Category.name,
+						CategoryName = dbRec.Category == null ? "" : dbRec.Category.name,
 						ClientId = dbRec.client_Id ?? 0,
-						ClientName = dbRec.Client.UserName,
+						ClientName = dbRec.Client == null ? "" : dbRec.Client.UserName,
 						Region = dbRec.region,
 						IsArchived = dbRec.isArchived,
 						CreatedDate = dbRec.createdDate,

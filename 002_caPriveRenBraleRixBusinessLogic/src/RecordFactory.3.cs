@@ -31,8 +31,8 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
 
         /// <summary>
         /// Builds the edit model: the record's header plus every record that shares its seed lot.
-        /// The record must exist and must have a category and a client, because the header reads
-        /// dbRec fields and category_Id.Value and client_Id.Value directly.
+        /// The record must exist; with no category or client the header gets id 0 and an empty
+        /// name, as the record list does.
         /// </summary>
         public static RecordEditModel GetRecordEdit(int recordId, IPrincipal user = null)
         {
@@ -55,10 +55,10 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             {
                 SeedLotId = dbRec.seedLotId,
                 ParentSeedLotId = dbRec.parentSeedLotId,
-                CategoryId = dbRec.category_Id.Value,
-                CategoryName = dbRec.Category.name,
-                ClientId = dbRec.client_Id.Value,
-                ClientName = dbRec.Client.UserName,
+                CategoryId = dbRec.category_Id ?? 0,
+                CategoryName = dbRec.Category == null ? "" : dbRec.Category.name,
+                ClientId = dbRec.client_Id ?? 0,
+                ClientName = dbRec.Client == null ? "" : dbRec.Client.UserName,
                 Region = dbRec.region,
                 SeedLot = dbRec.seedLot,
                 GrowerName = dbRec.growerName,
