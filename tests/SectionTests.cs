@@ -164,14 +164,15 @@ namespace ca.PriveRen.BraleRix.Tests
                 {
                     new ProductModel { Name = "Liberty", Type = "Herbicide", ApplicationRate = 1.35 },
                     new ProductModel { Name = "Matador", Type = "Insecticide", ApplicationRate = 0.034 },
-                    new ProductModel { Name = " ", Type = "", ApplicationRate = null }
+                    new ProductModel { Name = " ", Type = "", ApplicationRate = null },
+                    new ProductModel { Name = null, Type = null, ApplicationRate = null }
                 }
             });
             RecordFactory.SavePesticide(new PesticideModel { RecordId = rec.Id, Date = "2020-07-01", Delivery = "Air", Products = new List<ProductModel>() });
             var list = RecordFactory.GetPesticidesForRecord(rec.Id);
             Assert.Equal(new[] { "Air", "Ground" }, list.Select(p => p.Delivery).OrderBy(d => d));
 
-            // The blank form row is skipped.
+            // The blank form rows are skipped.
             var saved = list.Single(p => p.Delivery == "Ground");
             Assert.Equal(new[] { "Liberty", "Matador" }, saved.Products.Select(p => p.Name).OrderBy(n => n));
 

@@ -61,11 +61,10 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                     {
                         // Blank rows from the form are skipped only when name, rate and type are
                         // all empty. A product with a blank name but a rate or type is still
-                        // saved. Name and Type are trimmed before the check, so a null value there
-                        // throws.
-                        if (string.IsNullOrEmpty(prod.Name.Trim()))
+                        // saved. A null or all-blank Name or Type counts as empty.
+                        if (string.IsNullOrWhiteSpace(prod.Name))
                         {
-                            if (prod.ApplicationRate == null && string.IsNullOrEmpty(prod.Type.Trim()))
+                            if (prod.ApplicationRate == null && string.IsNullOrWhiteSpace(prod.Type))
                                 continue;
                         }
                         product = new Product();
