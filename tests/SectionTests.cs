@@ -322,6 +322,19 @@ namespace ca.PriveRen.BraleRix.Tests
             Assert.Equal(1, helper.Save(new TentListItem { SeedLotId = second.seedLotId, HistoryDate = DateTime.UtcNow, Variety = "N2" }));
             Assert.Equal("N1", helper.GetRecords(first.Id).Single().Variety);
             Assert.Equal("N2", helper.GetRecords(second.Id).Single().Variety);
+
+            // On the caller's context a list save only stages; nothing the caller staged is written until the caller saves.
+            var n1 = helper.GetRecords(first.Id).Single();
+            string category = TestData.Unique("cat");
+            var caller = new RecordFactory(false);
+            using (caller.DB_Debug)
+            {
+                caller.DB_Debug.Categories.Add(new Category { name = category });
+                var report = caller.DB_Debug.Reports.Find(first.Id);
+                helper.Save(new List<Tent> { new Tent { Id = n1.Id, SeedLotId = first.seedLotId, HistoryDate = DateTime.UtcNow, Variety = "N1b" } }, report, caller.DB_Debug);
+            }
+            Assert.Equal("N1", helper.GetRecords(first.Id).Single().Variety);
+            Assert.DoesNotContain(category, RecordFactory.GetCategoryList().Select(c => c.Name));
         }
 
         [Fact]

@@ -249,9 +249,6 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                             DB.Set<Z>().Attach(dbItem);
                             dbItem.updateFields(item);
                             DB.Entry(dbItem).State = System.Data.Entity.EntityState.Modified;
-                            // This saves on the caller's context, which also commits anything else
-                            // the caller has staged.
-                            DB.SaveChanges();
                         }
 
                     }
