@@ -97,16 +97,20 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             using (TransactionScope scope = new TransactionScope(TransactionScopeOption.RequiresNew))
             {
                 // Opening the connection first keeps SaveChanges on this single connection inside
-                // the scope.
+                // the scope; it is closed again whether or not SaveChanges throws.
                 DB.Database.Connection.Open();
+                try
+                {
+                    result = DB.SaveChanges();
 
-                result = DB.SaveChanges();
-
-                // Without Complete the scope rolls back when it is disposed, even though
-                // SaveChanges returned normally.
-                scope.Complete();
-
-                DB.Database.Connection.Close();
+                    // Without Complete the scope rolls back when it is disposed, even though
+                    // SaveChanges returned normally.
+                    scope.Complete();
+                }
+                finally
+                {
+                    DB.Database.Connection.Close();
+                }
             }
             return result;
         }

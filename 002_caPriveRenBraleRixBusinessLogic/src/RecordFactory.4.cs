@@ -44,6 +44,8 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 // soil values.
                 foreach (DataAccess.Fertilizer fertilizer in fertilizers)
                 {
+                    // A fertilizer with no N-P-K-S-B adds nothing; the later ones still count.
+                    if (fertilizer.npksb == null) continue;
                     SoilModel n = ParseNPKSB(fertilizer.npksb);
                     try
                     {
@@ -365,9 +367,9 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                             rf.DB.Weeds.Remove(r.Weeds.First());
                         }
 
-                        // The list-helper deletes key on r.Id and run once per call, for the first
-                        // report only. Further reports sharing this seedLotId keep their rogueing,
-                        // tent and herbicide drift rows.
+                        // The list-helper deletes find their rows by the seed lot of r.Id, which
+                        // every report here shares, so one pass clears the lot's rogueing, tent and
+                        // herbicide drift rows.
                         if (!removedRog)
                         {
                             removedRog = true;
