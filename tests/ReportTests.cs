@@ -228,7 +228,7 @@ namespace ca.PriveRen.BraleRix.Tests
         public void HelperColumnFiltersPadEachGroupByItsOwnShownColumns()
         {
             var records = new List<RecordDisplayItem> { Rec("A", 2), Rec("B", 1) };
-            string[] cols = { "Scout", "Method", "Type", "Frequency", "Date Observed", "Variety", "Production Type", "Application Date", "Name" };
+            string[] cols = { "Scout", "Method", "Type", "Frequency", "Date Observed", "Variety", "Production Type", "Application Date", "Name", "Observed In Canopy Outside" };
             var csv = new CSVBuilder();
             foreach (var r in new RecordDisplayItem[] { null }.Concat(records))
             {
@@ -249,7 +249,7 @@ namespace ca.PriveRen.BraleRix.Tests
 
             var t = Table(csv.ToString());
             Assert.DoesNotContain("Track Log 1 - Date", t[0]);
-            Row(t, 1, "Track Log 2 - Scout", "ScoutA1", "End", "EndSeedLotA");
+            Row(t, 1, "Track Log 2 - Scout", "ScoutA1", "Disease 1 - Observed In Canopy Outside", "ObservedInCanopyOutsideA0", "End", "EndSeedLotA");
             Row(t, 2, "Track Log 1 - Scout", "ScoutB0", "Track Log 2 - Scout", "", "Tent 2 - Variety", "", "End", "EndSeedLotB");
         }
 
