@@ -143,13 +143,15 @@ namespace ca.PriveRen.BraleRix.Tests
             }
             RecordFactory.SaveFertilizer(new FertilizerModel { RecordId = rec.Id, Method = "Banded", NPKSB = "10-5-1-2-3" });
             RecordFactory.SaveFertilizer(new FertilizerModel { RecordId = rec.Id, Method = "Broadcast", NPKSB = "5-0-0-0-0.5" });
+            // An N-P-K string without sulphur and boron adds its three parts.
+            RecordFactory.SaveFertilizer(new FertilizerModel { RecordId = rec.Id, Method = "Seed-placed", NPKSB = "1-2-3" });
 
             var viaRecord = RecordFactory.GetRecord(rec.Id).Record.SoilNutrientTotals;
             var viaList = RecordFactory.GetRecordsForIdList(new List<int> { rec.Id }).Single().SoilNutrientTotals;
             foreach (var totals in new[] { viaRecord, viaList })
             {
                 Assert.Equal("Nutrient Totals", totals.Title);
-                Assert.Equal(new double?[] { 35, 6, 3, 5, 7.5 }, new[] { totals.Nitrogen, totals.Phosphorus, totals.Potassium, totals.Sulphur, totals.Boron });
+                Assert.Equal(new double?[] { 36, 8, 6, 5, 7.5 }, new[] { totals.Nitrogen, totals.Phosphorus, totals.Potassium, totals.Sulphur, totals.Boron });
             }
         }
 

@@ -49,11 +49,12 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                     SoilModel n = ParseNPKSB(fertilizer.npksb);
                     try
                     {
-                        totals.Nitrogen = totals.Nitrogen + n.Nitrogen;
-                        totals.Phosphorus = totals.Phosphorus + n.Phosphorus;
-                        totals.Potassium = totals.Potassium + n.Potassium;
-                        totals.Sulphur = totals.Sulphur + n.Sulphur;
-                        totals.Boron = totals.Boron + n.Boron;
+                        // A part the string leaves out counts as 0, as a null soil field does.
+                        totals.Nitrogen = totals.Nitrogen + (n.Nitrogen ?? 0);
+                        totals.Phosphorus = totals.Phosphorus + (n.Phosphorus ?? 0);
+                        totals.Potassium = totals.Potassium + (n.Potassium ?? 0);
+                        totals.Sulphur = totals.Sulphur + (n.Sulphur ?? 0);
+                        totals.Boron = totals.Boron + (n.Boron ?? 0);
                     }
                     catch
                     {
