@@ -133,7 +133,6 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             int i = 0;
 
             String[] header = new string[_Header.Count];
-            String[] data;
 
             foreach (String h in _Header.ToArray(typeof(String)))
             {
@@ -146,7 +145,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             foreach (ArrayList lineData in _DataList)
             {
                 i = 0;
-                data = new string[Math.Max(_Header.Count, lineData.Count)];
+                String[] data = new string[Math.Max(_Header.Count, lineData.Count)];
                 foreach (String line in lineData.ToArray(typeof(String)))
                 {
                     data[i++] = BraleRixHelpers.ToCSVString(line);
