@@ -11,7 +11,7 @@ namespace SqlServerOnPostgres
         // A SQL Server keyword and Npgsql's name for it.
         private static readonly string[,] Keywords = { { "Data Source", "Host" }, { "Initial Catalog", "Database" } };
 
-        public static string ToNpgsql(string connectionString)
+        private static string ToNpgsql(string connectionString)
         {
             var builder = new DbConnectionStringBuilder { ConnectionString = connectionString };
             for (int i = 0; i < Keywords.GetLength(0); i++)
