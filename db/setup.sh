@@ -10,6 +10,6 @@ as_pg "psql -tAc \"SELECT 1 FROM pg_roles WHERE rolname='brale'\"" | grep -q 1 \
 as_pg "dropdb --if-exists BraleRix"
 as_pg "createdb -O brale BraleRix"
 export PGPASSWORD=brale
-for f in 001_caPriveRenBraleRixDataAccess/Models/BraleRix.sql stubs/SqlServerOnPostgres/operators.sql; do
+for f in ca.PriveRen.BraleRix.DataAccess/Models/BraleRix.sql stubs/SqlServerOnPostgres/operators.sql; do
     psql -q -h 127.0.0.1 -U brale -d BraleRix -v ON_ERROR_STOP=1 -f "$f"
 done
