@@ -59,21 +59,21 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                    select new
                    {
                        grpUsr.Key,
-                       cList = (from c2 in grpUsr
+                       newest = (from c2 in grpUsr
                                 where c2.userId == grpUsr.Key
                                 orderby c2.createdDate descending
                                 select c2
                                ).FirstOrDefault()
                    }
-                    into C
+                    into user
                     select new ClientListItem
                     {
-                        Id = C.cList.Id,
-                        UserId = C.cList.userId,
-                        UserName = C.cList.UserName,
-                        IsDeleted = C.cList.isDeleted,
-                        CreatedDate = C.cList.createdDate,
-                        DeletedDate = C.cList.deletedDate
+                        Id = user.newest.Id,
+                        UserId = user.newest.userId,
+                        UserName = user.newest.UserName,
+                        IsDeleted = user.newest.isDeleted,
+                        CreatedDate = user.newest.createdDate,
+                        DeletedDate = user.newest.deletedDate
                     };
         }
 

@@ -17,21 +17,17 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             // The report's seed lot id is looked up inside the query, so records are matched by
             // seed lot rather than by report. An unknown report id gives a default seed lot id and
             // an empty result only if no item carries that value.
-            var dbRecords =  from dbItem in DB.Set<Z>()
-                        let seedlotid = (from r in DB.Reports
-                                         where r.Id == recordId
-                                         select r.seedLotId).FirstOrDefault()
-                        where dbItem.SeedLotId == seedlotid
-                        select dbItem;
-
-            return dbRecords;
+            return from dbItem in DB.Set<Z>()
+                   let seedlotid = (from r in DB.Reports
+                                    where r.Id == recordId
+                                    select r.seedLotId).FirstOrDefault()
+                   where dbItem.SeedLotId == seedlotid
+                   select dbItem;
         }
 
         public static IQueryable<Z> getDBItems(BraleRixEntities DB, Guid id)
         {
-            var dbRecords = DB.Set<Z>().Where(dbItem => dbItem.Id == id);
-
-            return dbRecords;
+            return DB.Set<Z>().Where(dbItem => dbItem.Id == id);
         }
     }
 
@@ -216,7 +212,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                             factory.DB.Set<Z>().Add(item);
                         }
                         else {
-                            Z dbItem = factory.DB.Set<Z>().SingleOrDefault(rot => rot.Id == item.Id);
+                            Z dbItem = factory.DB.Set<Z>().SingleOrDefault(existing => existing.Id == item.Id);
                             if (dbItem != null) {
                                 factory.DB.Set<Z>().Attach(dbItem);
                                 dbItem.updateFields(item);
@@ -244,7 +240,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                         DB.Set<Z>().Add(item);
                     }
                     else {
-                        Z dbItem = DB.Set<Z>().SingleOrDefault(rot => rot.Id == item.Id);
+                        Z dbItem = DB.Set<Z>().SingleOrDefault(existing => existing.Id == item.Id);
                         if (dbItem != null) {
                             DB.Set<Z>().Attach(dbItem);
                             dbItem.updateFields(item);
@@ -303,11 +299,11 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
         /// </summary>
         public List<Y> FormatRecordsForSubLot(List<Y> items) {
             if (items == null) return null;
-            List<Y> rogToSave = new List<Y>();
+            List<Y> formattedItems = new List<Y>();
             foreach (var item in items) {
-                rogToSave.Add(FormatRecordForSublot(item));
+                formattedItems.Add(FormatRecordForSublot(item));
             }
-            return rogToSave;
+            return formattedItems;
         }
 
         /// <summary>

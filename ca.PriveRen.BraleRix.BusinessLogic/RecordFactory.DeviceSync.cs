@@ -32,11 +32,11 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
               .GroupBy(r => r.seedLotId).Select(grpSL => 
               new {
                   grpSL.Key,
-                  recList = grpSL.Where(r2 => r2.seedLotId == grpSL.Key)
+                  newest = grpSL.Where(r2 => r2.seedLotId == grpSL.Key)
                       .OrderByDescending(r2 => r2.createdDate).FirstOrDefault()
               })
               .Where(r => factory.DB.RecordScouts.Where(rs => rs.Scout.deviceId == deviceId.Trim()).Select(rs => rs.SeedLotId).Contains(r.Key)
-              && !r.recList.isArchived).Select(R => R.recList).ToList();
+              && !r.newest.isArchived).Select(lot => lot.newest).ToList();
 
                 // No matching reports yields an empty string rather than a JSON body with status
                 // OK.

@@ -416,20 +416,20 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
 
         /// <summary>
         /// The method returns true when another tent (different Id) in the same seed lot already
-        /// has exactly the same coordinates string. The local name canAdd holds the opposite of its
-        /// meaning. A new tent with Id 0 is compared against every tent.
+        /// has exactly the same coordinates string. A new tent with Id 0 is compared against every
+        /// tent.
         /// </summary>
         public static bool TentExistsAtCoordinate(TentListItem model)
         {
-            bool canAdd = true;
+            bool tentExists = true;
 
             RecordFactory factory = new RecordFactory(false);
             using (factory.DB)
             {
-                canAdd = factory.DB.Tents.Any(tent => tent.Id != model.Id && tent.SeedLotId.Equals(model.SeedLotId) && tent.Coordinates.Equals(model.Coordinates));
+                tentExists = factory.DB.Tents.Any(tent => tent.Id != model.Id && tent.SeedLotId.Equals(model.SeedLotId) && tent.Coordinates.Equals(model.Coordinates));
             }
 
-            return canAdd;
+            return tentExists;
         }
 
         public static HistorySettingsModel GetHistorySettings(System.Security.Principal.IPrincipal user, int recordId, DateTime? startDate = null, DateTime? endDate = null, string message = "", List<int> selectedList = null)

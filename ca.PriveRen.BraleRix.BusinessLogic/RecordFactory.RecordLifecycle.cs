@@ -46,15 +46,15 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 {
                     // A fertilizer with no N-P-K-S-B adds nothing; the later ones still count.
                     if (fertilizer.npksb == null) continue;
-                    SoilModel n = ParseNPKSB(fertilizer.npksb);
+                    SoilModel nutrients = ParseNPKSB(fertilizer.npksb);
                     try
                     {
                         // A part the string leaves out counts as 0, as a null soil field does.
-                        totals.Nitrogen = totals.Nitrogen + (n.Nitrogen ?? 0);
-                        totals.Phosphorus = totals.Phosphorus + (n.Phosphorus ?? 0);
-                        totals.Potassium = totals.Potassium + (n.Potassium ?? 0);
-                        totals.Sulphur = totals.Sulphur + (n.Sulphur ?? 0);
-                        totals.Boron = totals.Boron + (n.Boron ?? 0);
+                        totals.Nitrogen = totals.Nitrogen + (nutrients.Nitrogen ?? 0);
+                        totals.Phosphorus = totals.Phosphorus + (nutrients.Phosphorus ?? 0);
+                        totals.Potassium = totals.Potassium + (nutrients.Potassium ?? 0);
+                        totals.Sulphur = totals.Sulphur + (nutrients.Sulphur ?? 0);
+                        totals.Boron = totals.Boron + (nutrients.Boron ?? 0);
                     }
                     catch
                     {
@@ -76,17 +76,17 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
         /// </summary>
         private static SoilModel ParseNPKSB(string npksbString)
         {
-            string[] NPKSB = npksbString.Split('-');
+            string[] parts = npksbString.Split('-');
             SoilModel nutrients = new SoilModel();
             try
             {
                 // double.Parse uses the current culture, so the decimal separator depends on the
                 // server locale.
-                nutrients.Nitrogen = double.Parse(NPKSB.ElementAt(0));
-                nutrients.Phosphorus = double.Parse(NPKSB.ElementAt(1));
-                nutrients.Potassium = double.Parse(NPKSB.ElementAt(2));
-                nutrients.Sulphur = double.Parse(NPKSB.ElementAt(3));
-                nutrients.Boron = double.Parse(NPKSB.ElementAt(4));
+                nutrients.Nitrogen = double.Parse(parts.ElementAt(0));
+                nutrients.Phosphorus = double.Parse(parts.ElementAt(1));
+                nutrients.Potassium = double.Parse(parts.ElementAt(2));
+                nutrients.Sulphur = double.Parse(parts.ElementAt(3));
+                nutrients.Boron = double.Parse(parts.ElementAt(4));
             }
             catch { }
             return nutrients;

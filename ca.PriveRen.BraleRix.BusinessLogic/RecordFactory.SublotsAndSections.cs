@@ -78,7 +78,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
         /// </summary>
         private static List<Report> FixSublot(List<Report> reports)
         {
-            List<Report> q = new List<Report>();
+            List<Report> fixedReports = new List<Report>();
             foreach(var r in reports)
             {
                 r.rogueingOT = RecordFactory.RogueingOTListHelper.FormatRecordsForSubLot(r.rogueingOT);
@@ -86,10 +86,10 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 r.rogueingWeed = RecordFactory.RogueingWeedListHelper.FormatRecordsForSubLot(r.rogueingWeed);
                 r.tents = RecordFactory.TentListHelper.FormatRecordsForSubLot(r.tents);
                 r.herbicideDrift = RecordFactory.HerbicideDriftListHelper.FormatRecordForSublot(r.herbicideDrift);
-                q.Add(r);
+                fixedReports.Add(r);
             }
 
-            return q;
+            return fixedReports;
         }
 
         /// <summary>
@@ -101,13 +101,11 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             var scouts = DB.RecordScouts.Where(r => r.SeedLotId == seedLotId);
             foreach(var s in scouts)
             {
-                var temp = new Data.RecordScout()
+                DB.RecordScouts.Add(new Data.RecordScout()
                 {
                     SeedLotId = subLotId,
                     Scout_Id = s.Scout_Id,
-                };
-
-                DB.RecordScouts.Add(temp);
+                });
             }
         }
         #endregion record sublots
@@ -588,8 +586,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 {
                     // Each pesticide gets its own list of product models. An unknown recordId
                     // gives an empty list.
-                    var a = GetPesticideModel(p);
-                    results.Add(a);
+                    results.Add(GetPesticideModel(p));
                 }
             }
 
@@ -620,7 +617,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
         /// </summary>
         private static PesticideModel GetPesticideModel(Data.Pesticide p)
         {
-            var r = new PesticideModel()
+            return new PesticideModel()
                     {
                         Id = p.Id,
                         RecordId = p.Report_Id.Value,
@@ -636,8 +633,6 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                             Type = ps.type
                         }).ToList()
                     };
-
-            return r;
         }
 
         #endregion pesticide

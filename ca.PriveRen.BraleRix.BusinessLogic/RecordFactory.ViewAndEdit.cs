@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Transactions;
-using Reports = ca.PriveRen.BraleRix.Common;
 using ca.PriveRen.BraleRix.Common;
 using ca.PriveRen.BraleRix.Common.Json;
 using System.Security.Principal;
@@ -151,7 +150,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             using(fact.DB)
             {
                 var idList = model.ScoutIdList;
-                model.ScoutNames = (fact.DB.Scouts.Where(s => idList.Contains(s.Id)).Select(s => new Reports.ScoutListItem()
+                model.ScoutNames = (fact.DB.Scouts.Where(s => idList.Contains(s.Id)).Select(s => new ScoutListItem()
                 {
                     Id = s.Id,
                     DeviceId = s.deviceId,
@@ -343,8 +342,8 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                         // removes it and saves, and the loop ends when none are left.
                         while (fact.DB.RecordScouts.Any(rs => rs.SeedLotId == rec.seedLotId && !rs.Scout.isInactive))
                         {
-                            var a = fact.DB_Debug.RecordScouts.Where(rs => rs.SeedLotId == rec.seedLotId && !rs.Scout.isInactive).First();
-                            fact.DB.RecordScouts.Remove(a);
+                            var scoutLink = fact.DB_Debug.RecordScouts.Where(rs => rs.SeedLotId == rec.seedLotId && !rs.Scout.isInactive).First();
+                            fact.DB.RecordScouts.Remove(scoutLink);
                             fact.SaveChangesNonTransacted();
                         }
 

@@ -132,21 +132,21 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                         select new
                         {
                             key = gSL.Key,
-                            recList = gSL.OrderByDescending(r => r.createdDate).Where(r2 => r2.seedLotId == gSL.Key).FirstOrDefault()
+                            newest = gSL.OrderByDescending(r => r.createdDate).Where(r2 => r2.seedLotId == gSL.Key).FirstOrDefault()
                         };
 
-            return qList.Select(R => new RecordListItem
+            return qList.Select(lot => new RecordListItem
             {
-                SeedLotId = R.recList.seedLotId,
-                ParentSeedLotId = R.recList.parentSeedLotId,
-                SeedLot = R.recList.seedLot,
-                CategoryName = R.recList.Category == null ? "" : R.recList.Category.name,
-                ClientName = R.recList.Client == null ? "" : R.recList.Client.UserName,
-                Variety = R.recList.variety,
-                RecordId = R.recList.Id,
-                IsArchived = R.recList.isArchived,
-                CreatedDate = R.recList.createdDate,
-                CreatedBy = R.recList.createdBy
+                SeedLotId = lot.newest.seedLotId,
+                ParentSeedLotId = lot.newest.parentSeedLotId,
+                SeedLot = lot.newest.seedLot,
+                CategoryName = lot.newest.Category == null ? "" : lot.newest.Category.name,
+                ClientName = lot.newest.Client == null ? "" : lot.newest.Client.UserName,
+                Variety = lot.newest.variety,
+                RecordId = lot.newest.Id,
+                IsArchived = lot.newest.isArchived,
+                CreatedDate = lot.newest.createdDate,
+                CreatedBy = lot.newest.createdBy
             });
         }
 
