@@ -146,9 +146,9 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             {
                 i = 0;
                 String[] data = new string[Math.Max(_Header.Count, lineData.Count)];
-                foreach (String line in lineData.ToArray(typeof(String)))
+                foreach (String cell in lineData.ToArray(typeof(String)))
                 {
-                    data[i++] = BraleRixHelpers.ToCSVString(line);
+                    data[i++] = BraleRixHelpers.ToCSVString(cell);
                 }
                 csv += Environment.NewLine + String.Join(",", data);
             }
@@ -201,14 +201,14 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             foreach (ArrayList lineData in _DataList)
             {
                 i = 0;
-                foreach (String line in lineData.ToArray(typeof(String)))
+                foreach (String cell in lineData.ToArray(typeof(String)))
                 {
                     // With a null column list every cell is kept, matching the header loop, which
                     // also keeps every label in that case.
                     if (colsToShow == null || !indexToRemove.Contains(i))
                     {
                         // its one we want to keep
-                        data[i] = BraleRixHelpers.ToCSVString(line);
+                        data[i] = BraleRixHelpers.ToCSVString(cell);
                     }
                     i++;
                 }

@@ -22,7 +22,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             RogueingWeedListItem protoRw = new RogueingWeedListItem();
             // Each record carries as many column groups as the record with the most weeds at this
             // location, so every row has the same width. Max() throws on an empty records list.
-            for (int i = 0; i < records.Select(r => r.RogueingWeedList.Where(rvc => rvc.Location.Equals(location)).Count()).Max(); i++)
+            for (int i = 0; i < records.Select(r => r.RogueingWeedList.Where(rw => rw.Location.Equals(location)).Count()).Max(); i++)
             {
                 // Raw names are matched against colsToShow here, while the pesticide and insect
                 // columns match on display names.
@@ -44,7 +44,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             //Rogueing weeds are only recorded for In Field and In Isolation records, exit immediately if this is neither location
             if (!(location.Equals("In Field") || location.Equals("In Isolation"))) return;
             //Determine the maximum number of rogueing weeds at this location for all of the records we are exporting
-            int maxRWperLoc = records.Select(r => r.RogueingWeedList.Where(rvc => rvc.Location.Equals(location)).Count()).Max();
+            int maxRWperLoc = records.Select(r => r.RogueingWeedList.Where(rw => rw.Location.Equals(location)).Count()).Max();
             //Create a subset list of the rogueing weeds for this location
             List<RogueingWeedListItem> rogueingWeeds = record.RogueingWeedList.Where(rw => rw.Location.Equals(location)).ToList();
             //Cycle through adding each rogueing weed or a blank range of columns

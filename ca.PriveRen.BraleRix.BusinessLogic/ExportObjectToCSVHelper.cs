@@ -18,8 +18,8 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             RecordDisplayItem record = new RecordDisplayItem();
             // Column count is the largest scout count across all records, so every row gets the
             // same number of scout cells. Max throws on an empty list, so records must hold at
-            // least one item, and every item must be a RecordCreateModel or the cast throws.
-            for (int i = 0; i < records.Max(r => ((RecordCreateModel)r).ScoutNames.Count()); i++)
+            // least one item.
+            for (int i = 0; i < records.Max(r => r.ScoutNames.Count()); i++)
             {
                 // Headers are numbered from 1. For example, if the most scouts on any record is 3,
                 // the headers are the ScoutNames display name followed by 1, 2 and 3.
@@ -31,17 +31,17 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
         {
             // This must use the same maximum as addScoutHeaders so that the data cells line up
             // under the headers.
-            for (int i = 0; i < records.Max(r => ((RecordCreateModel)r).ScoutNames.Count()); i++)
+            for (int i = 0; i < records.Max(r => r.ScoutNames.Count()); i++)
             {
                 // Pads short records with blanks. With a maximum of 3, a record with one scout
                 // writes its name and then two empty cells.
-                if (i >= ((RecordCreateModel)record).ScoutNames.Count)
+                if (i >= record.ScoutNames.Count)
                 {
                     csv.AddData("");
                 }
                 else
                 {
-                    csv.AddData(((RecordCreateModel)record).ScoutNames[i].Name);
+                    csv.AddData(record.ScoutNames[i].Name);
                 }
             }
         }
@@ -148,20 +148,20 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             RecordDisplayItem record = new RecordDisplayItem();
             // The full header is the group's display name, a dash, and then the field's display
             // name.
-            string cols = record.GetDisplayName(r => r.ParentLineTrimFemale) + " - {0}";
+            string formatter = record.GetDisplayName(r => r.ParentLineTrimFemale) + " - {0}";
             // colsToShow is matched against the field display name alone, not the full header
             // text. A null colsToShow includes every column.
             if (colsToShow == null || colsToShow.Contains(record.ParentLineTrimFemale.GetDisplayName(r => r.Date)))
             {
-                csv.AddHeader(string.Format(cols, record.ParentLineTrimFemale.GetDisplayName(r => r.Date)));
+                csv.AddHeader(string.Format(formatter, record.ParentLineTrimFemale.GetDisplayName(r => r.Date)));
             }
             if (colsToShow == null || colsToShow.Contains(record.ParentLineTrimFemale.GetDisplayName(r => r.BaysPercent)))
             {
-                csv.AddHeader(string.Format(cols, record.ParentLineTrimFemale.GetDisplayName(r => r.BaysPercent)));
+                csv.AddHeader(string.Format(formatter, record.ParentLineTrimFemale.GetDisplayName(r => r.BaysPercent)));
             }
             if (colsToShow == null || colsToShow.Contains(record.ParentLineTrimFemale.GetDisplayName(r => r.Intensity)))
             {
-                csv.AddHeader(string.Format(cols, record.ParentLineTrimFemale.GetDisplayName(r => r.Intensity)));
+                csv.AddHeader(string.Format(formatter, record.ParentLineTrimFemale.GetDisplayName(r => r.Intensity)));
             }
         }
 
@@ -192,20 +192,20 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
         public static void addParentLineTrimMaleHeaders(CSVBuilder csv, List<RecordDisplayItem> records, string[] colsToShow = null)
         {
             RecordDisplayItem record = new RecordDisplayItem();
-            string cols = record.GetDisplayName(r => r.ParentLineTrimMale) + " - {0}";
+            string formatter = record.GetDisplayName(r => r.ParentLineTrimMale) + " - {0}";
             // Same filtering rule as the female trim: match on the field display name, and null
             // means all columns.
             if (colsToShow == null || colsToShow.Contains(record.ParentLineTrimMale.GetDisplayName(r => r.Date)))
             {
-                csv.AddHeader(string.Format(cols, record.ParentLineTrimMale.GetDisplayName(r => r.Date)));
+                csv.AddHeader(string.Format(formatter, record.ParentLineTrimMale.GetDisplayName(r => r.Date)));
             }
             if (colsToShow == null || colsToShow.Contains(record.ParentLineTrimMale.GetDisplayName(r => r.BaysPercent)))
             {
-                csv.AddHeader(string.Format(cols, record.ParentLineTrimMale.GetDisplayName(r => r.BaysPercent)));
+                csv.AddHeader(string.Format(formatter, record.ParentLineTrimMale.GetDisplayName(r => r.BaysPercent)));
             }
             if (colsToShow == null || colsToShow.Contains(record.ParentLineTrimMale.GetDisplayName(r => r.Intensity)))
             {
-                csv.AddHeader(string.Format(cols, record.ParentLineTrimMale.GetDisplayName(r => r.Intensity)));
+                csv.AddHeader(string.Format(formatter, record.ParentLineTrimMale.GetDisplayName(r => r.Intensity)));
             }
         }
 
@@ -236,14 +236,14 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             RecordDisplayItem record = new RecordDisplayItem();
             // The header prefix is fixed text rather than a display name, followed by the
             // placement name and the field name.
-            string cols = "Pollinator Placement - " + record.GetDisplayName(r => r.LeafCutterPlacement) + " - {0}";
+            string formatter = "Pollinator Placement - " + record.GetDisplayName(r => r.LeafCutterPlacement) + " - {0}";
             if (colsToShow == null || colsToShow.Contains(record.LeafCutterPlacement.GetDisplayName(p => p.Date)))
             {
-                csv.AddHeader(string.Format(cols, record.LeafCutterPlacement.GetDisplayName(r => r.Date)));
+                csv.AddHeader(string.Format(formatter, record.LeafCutterPlacement.GetDisplayName(r => r.Date)));
             }
             if (colsToShow == null || colsToShow.Contains(record.LeafCutterPlacement.GetDisplayName(p => p.Total)))
             {
-                csv.AddHeader(string.Format(cols, record.LeafCutterPlacement.GetDisplayName(r => r.Total)));
+                csv.AddHeader(string.Format(formatter, record.LeafCutterPlacement.GetDisplayName(r => r.Total)));
             }
         }
 
@@ -268,24 +268,24 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
         public static void addHoneyPlacementHeaders(CSVBuilder csv, List<RecordDisplayItem> records, string[] colsToShow = null)
         {
             RecordDisplayItem record = new RecordDisplayItem();
-            string cols = "Pollinator Placement - " + record.GetDisplayName(r => r.HoneyPlacement) + " - {0}";
+            string formatter = "Pollinator Placement - " + record.GetDisplayName(r => r.HoneyPlacement) + " - {0}";
             // There are up to four honey placement columns: three dates and a total, each included
             // only when colsToShow is null or names it.
             if (colsToShow == null || colsToShow.Contains(record.HoneyPlacement.GetDisplayName(p => p.FirstDate)))
             {
-                csv.AddHeader(string.Format(cols, record.HoneyPlacement.GetDisplayName(r => r.FirstDate)));
+                csv.AddHeader(string.Format(formatter, record.HoneyPlacement.GetDisplayName(r => r.FirstDate)));
             }
             if (colsToShow == null || colsToShow.Contains(record.HoneyPlacement.GetDisplayName(p => p.SecondDate)))
             {
-                csv.AddHeader(string.Format(cols, record.HoneyPlacement.GetDisplayName(r => r.SecondDate)));
+                csv.AddHeader(string.Format(formatter, record.HoneyPlacement.GetDisplayName(r => r.SecondDate)));
             }
             if (colsToShow == null || colsToShow.Contains(record.HoneyPlacement.GetDisplayName(p => p.ThirdDate)))
             {
-                csv.AddHeader(string.Format(cols, record.HoneyPlacement.GetDisplayName(r => r.ThirdDate)));
+                csv.AddHeader(string.Format(formatter, record.HoneyPlacement.GetDisplayName(r => r.ThirdDate)));
             }
             if (colsToShow == null || colsToShow.Contains(record.HoneyPlacement.GetDisplayName(p => p.Total)))
             {
-                csv.AddHeader(string.Format(cols, record.HoneyPlacement.GetDisplayName(r => r.Total)));
+                csv.AddHeader(string.Format(formatter, record.HoneyPlacement.GetDisplayName(r => r.Total)));
             }
         }
         #endregion
