@@ -56,12 +56,12 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             // Counts the rows written. Headers are written only while it is 0, so the first record
             // supplies the display names and the item counts for all records come from
             // records.Max.
-            int rrCount = 0;
+            int recordCount = 0;
             foreach (var r in records)
             {
                 // Headers are added in the same pass as the first data row, before its AddData
                 // calls.
-                if (rrCount == 0) //headers only
+                if (recordCount == 0) //headers only
                 {
                     // record header
                     csv.AddHeader(r.GetDisplayName(x => x.SeedLot));
@@ -73,7 +73,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                         csv.AddHeader(r.GetDisplayName(x => x.Region));
 
                         // scouts (maximum number of scouts of any record)
-                        for (int i = 0; i < records.Max(scoutCount => scoutCount.ScoutNames.Count()); i++) //need to be on for loop as well to have same amount of Scout headers
+                        for (int i = 0; i < records.Max(rc => rc.ScoutNames.Count()); i++) //need to be on for loop as well to have same amount of Scout headers
                         {
                             // Scout headers are numbered from 1, for example "Scout Names1" and
                             // "Scout Names2" when the largest record has two scouts.
@@ -373,12 +373,12 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                     }
 
                     string insectFormat = r.GetDisplayName(m => m.Insects) + " {0} - {1}";
-                    InsectModel insects = new InsectModel();
+                    InsectModel insect = new InsectModel();
                     for (int i = 0; i < records.Max(rc => rc.Insects.Count()); i++)
                     {
-                        csv.AddHeader(string.Format(insectFormat, (i + 1).ToString(), insects.GetDisplayName(p => p.Type)))
-                            .AddHeader(string.Format(insectFormat, (i + 1).ToString(), insects.GetDisplayName(p => p.Unit)))
-                            .AddHeader(string.Format(insectFormat, (i + 1).ToString(), insects.GetDisplayName(p => p.Value)));
+                        csv.AddHeader(string.Format(insectFormat, (i + 1).ToString(), insect.GetDisplayName(p => p.Type)))
+                            .AddHeader(string.Format(insectFormat, (i + 1).ToString(), insect.GetDisplayName(p => p.Unit)))
+                            .AddHeader(string.Format(insectFormat, (i + 1).ToString(), insect.GetDisplayName(p => p.Value)));
                     }
 
                     string diseaseFormat = r.GetDisplayName(m => m.Diseases) + " {0} - {1}";
@@ -435,7 +435,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                     csv.AddData(r.CreatedBy).AddData(r.CategoryName).AddData(r.Region);
 
                     //scouts name
-                    for (int i = 0; i < records.Max(scoutCount => scoutCount.ScoutNames.Count()); i++) //need to be on for loop aswell to have same amount of Scout data
+                    for (int i = 0; i < records.Max(rc => rc.ScoutNames.Count()); i++) //need to be on for loop aswell to have same amount of Scout data
                     {
                         // This record has fewer scouts than the largest record, so the rest of the
                         // scout slots are filled with blanks.
@@ -879,7 +879,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 csv.NewData();
 
                 // After the first record this is no longer 0, so no further headers are written.
-                rrCount++;
+                recordCount++;
             }
 
             // The column list chosen in the constructor is passed to the builder. It is null when

@@ -33,7 +33,7 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
             // Marking each error as handled lets Json.NET keep going rather than stop at the first
             // problem. Each new error replaces the previous one, so only the last error reported
             // reaches the exception message.
-            settings.Error = (obj, args) =>
+            settings.Error = (sender, args) =>
             {
                 error = new JsonError();
                 error.jsonError = args.ErrorContext.Error.Message;

@@ -49,14 +49,13 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 // PlantingConfiguration is dereferenced with no null check, so every record must
                 // carry one or the export throws partway through.
                 builder.AddData(rec.PlantingConfiguration.Type);
-                // Wrapped in nullable types to reach the builder's nullable overloads. The values
-                // themselves are never null here, so the empty-string argument on the double
+                // The values are never null here, so the empty-string argument on the double
                 // columns never takes effect.
-                builder.AddData(new double?(rec.PlantingConfiguration.RowSpacing), "");
-                builder.AddData(new int?(rec.PlantingConfiguration.RowCountFemale));
-                builder.AddData(new int?(rec.PlantingConfiguration.RowCountMale));
-                builder.AddData(new double?(rec.PlantingConfiguration.HectarePercentFemale), "");
-                builder.AddData(new double?(rec.PlantingConfiguration.HectarePercentMale), "");
+                builder.AddData(rec.PlantingConfiguration.RowSpacing, "");
+                builder.AddData(rec.PlantingConfiguration.RowCountFemale);
+                builder.AddData(rec.PlantingConfiguration.RowCountMale);
+                builder.AddData(rec.PlantingConfiguration.HectarePercentFemale, "");
+                builder.AddData(rec.PlantingConfiguration.HectarePercentMale, "");
                 builder.AddData(rec.DrillOpener);
                 builder.NewData();
                 idx++;

@@ -172,9 +172,9 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 // Each product writes its parent pesticide's date next to its own name, so a
                 // pesticide with three products repeats its date three times.
                 for(int index = 0; index < record.Pesticides.Count();index++){
-                    for (int index2 = 0; index2 < record.Pesticides[index].Products.Count();index2++){
+                    for (int productIndex = 0; productIndex < record.Pesticides[index].Products.Count();productIndex++){
                         csvBuilder.AddData(record.Pesticides[index].Date);
-                        csvBuilder.AddData(record.Pesticides[index].Products[index2].Name);
+                        csvBuilder.AddData(record.Pesticides[index].Products[productIndex].Name);
                         productCount++;
                     }
                 }

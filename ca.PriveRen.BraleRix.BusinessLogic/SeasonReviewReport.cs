@@ -44,15 +44,14 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                     builder.AddHeader("Total - " + record.SoilNutrientTotals.GetDisplayName(r => r.Nitrogen));
                     builder.AddHeader("Total - " + record.SoilNutrientTotals.GetDisplayName(r => r.Phosphorus));
                     builder.AddHeader("Total - " + record.SoilNutrientTotals.GetDisplayName(r => r.Potassium));
-                    builder.AddHeader("Total - " + record.SoilNutrientTotals.GetDisplayName(r => r.Sulphur)); ;
+                    builder.AddHeader("Total - " + record.SoilNutrientTotals.GetDisplayName(r => r.Sulphur));
                     builder.AddHeader("Total - " + record.SoilNutrientTotals.GetDisplayName(r => r.Boron));
                     builder.AddHeader(record.GetDisplayName(r => r.SeedingDate));
                     builder.AddHeader("Split Plant Date Female");
                     builder.AddHeader("Split Plant Date Male");
                     var pestProdFormatString = "Pesticide {0} - {1}";
-                    // Fresh model instances are used only to read display names for the header
+                    // A fresh model instance is used only to read display names for the header
                     // text, not any record values.
-                    var pest = new PesticideModel();
                     var product = new ProductModel();
                     int number = 1;
                     // Counts products across all pesticide applications of a record, not
@@ -131,22 +130,22 @@ namespace ca.PriveRen.BraleRix.BusinessLogic
                 // since cells are positional.
                 builder.AddData(record.FemalePlantDate);
                 builder.AddData(record.MalePlantDate);
-                // j counts the products written for this record so the padding loop below knows
-                // where to start.
-                var j = 0;
+                // productCount counts the products written for this record so the padding loop
+                // below knows where to start.
+                var productCount = 0;
                 for (var i = 0; i < record.Pesticides.Count(); i++)
                 {
                     for (var k = 0; k < record.Pesticides[i].Products.Count(); k++)
                     {
                         builder.AddData(record.Pesticides[i].Products[k].Type);
                         builder.AddData(record.Pesticides[i].Products[k].Name);
-                        j++;
+                        productCount++;
                     }
                 }
                 // Pads every record to the widest pesticide-product count so later columns stay
                 // aligned under their headers. Example: if the widest record has 5 products and
-                // this one has 2, j ends at 2 and three pairs of blanks are added.
-                for (var i = j; i < records.Max(r => r.Pesticides.Sum(p => p.Products.Count())); i++)
+                // this one has 2, productCount ends at 2 and three pairs of blanks are added.
+                for (var i = productCount; i < records.Max(r => r.Pesticides.Sum(p => p.Products.Count())); i++)
                 {
                     // Two blanks per missing product, matching the Type and Name pair written for
                     // each real product.
